@@ -417,6 +417,20 @@ namespace DrawingItems
 			return area;
 		}
 
+		/// <summary>
+		/// Finds where the line through the two centers crosses the outer circles inside their overlap:
+		/// p1 on dp1's outer circle toward dp2, p2 on dp2's outer circle toward dp1.
+		/// </summary>
+		private void FindCircleHorizontalIntersectionPoints(out PointF p1, out PointF p2, DrawingPrimitive dp1, DrawingPrimitive dp2, double slope, double coefficient)
+		{
+			double dx = dp2.CenterPoint.X - dp1.CenterPoint.X;
+			double dy = dp2.CenterPoint.Y - dp1.CenterPoint.Y;
+			double distance = Math.Sqrt(dx * dx + dy * dy);
+
+			p1 = new PointF((float)(dp1.CenterPoint.X + dp1.OuterRadius * dx / distance), (float)(dp1.CenterPoint.Y + dp1.OuterRadius * dy / distance));
+			p2 = new PointF((float)(dp2.CenterPoint.X - dp2.OuterRadius * dx / distance), (float)(dp2.CenterPoint.Y - dp2.OuterRadius * dy / distance));
+		}
+
         /// <summary>
         /// Checks whether a spot at the given center overlaps any existing laser spot,
         /// comparing the distance between centers with the sum of the outer radii.
