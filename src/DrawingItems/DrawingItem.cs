@@ -633,19 +633,19 @@ namespace DrawingItems
 			float X = xs + width/2;
 			float y =  ys - height/2;
 			float Y = ys + height/2;
-			if(Primitive.EndBoundary.X <= x)//to the left of the window
+			if(Math.Max(Primitive.StartBoundary.X, Primitive.EndBoundary.X) <= x)//to the left of the window
 			{
 				return false;
 			}
-			if(Primitive.StartBoundary.X >= X)//to the right of the window
+			if(Math.Min(Primitive.StartBoundary.X, Primitive.EndBoundary.X) >= X)//to the right of the window
 			{
 				return false;
 			}
-			if(Primitive.EndBoundary.Y <= y)//to the top of the window
+			if(Math.Max(Primitive.StartBoundary.Y, Primitive.EndBoundary.Y) <= y)//to the top of the window
 			{
 				return false;
 			}
-			if(Primitive.StartBoundary.Y >= Y)//to the bottom of the window
+			if(Math.Min(Primitive.StartBoundary.Y, Primitive.EndBoundary.Y) >= Y)//to the bottom of the window
 			{
 				return false;
 			}
@@ -653,13 +653,13 @@ namespace DrawingItems
 		}
 		public bool ItemIsInArea(float xs, float ys, float width, float height)
 		{
-			if(Primitive.EndBoundary.X < xs)//to the left of the window
+			if(Math.Max(Primitive.StartBoundary.X, Primitive.EndBoundary.X) < xs)//to the left of the window
 				return false;
-			if(Primitive.StartBoundary.X > xs + width)//to the right of the window
+			if(Math.Min(Primitive.StartBoundary.X, Primitive.EndBoundary.X) > xs + width)//to the right of the window
 				return false;
-			if(Primitive.EndBoundary.Y < ys)//to the top of the window
+			if(Math.Max(Primitive.StartBoundary.Y, Primitive.EndBoundary.Y) < ys)//to the top of the window
 				return false;
-			if(Primitive.StartBoundary.Y > ys + height)//to the bottom of the window
+			if(Math.Min(Primitive.StartBoundary.Y, Primitive.EndBoundary.Y) > ys + height)//to the bottom of the window
 				return false;
 			return true;
 		}

@@ -206,6 +206,11 @@ namespace DrawingItems.Tests
 			Assert.False(item.ItemIsVisible(10, 10, 20, 20));
 			Assert.True(item.ItemIsInArea(90, 40, 10, 10));
 			Assert.False(item.ItemIsInArea(121, 40, 10, 10));
+
+			// dragged from bottom-right to top-left: the start boundary exceeds the end boundary
+			item = Make(drawingPrimitiveTypes.freehand, 100, 100, 50, 50);
+			Assert.True(item.ItemIsVisible(105, 105, 20, 20));
+			Assert.True(item.ItemIsInArea(95, 95, 10, 10));
 		}
 
 		[Fact]
