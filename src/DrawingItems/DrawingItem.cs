@@ -5,7 +5,6 @@ using CommonTypesParms;
 using FormsUtils;
 using LicenseOptions;
 using System.ComponentModel;
-using System.Security.Cryptography;
 
 namespace DrawingItems
 {

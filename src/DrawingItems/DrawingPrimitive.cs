@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using System.Drawing.Drawing2D;
-using System.Drawing.Design;
 using System.ComponentModel;
 using CommonTypesParms;
 
