@@ -198,7 +198,6 @@ namespace DrawingItems
 
 		private double FindOverlappedCirclesTriangleArea(PointF p1, PointF p2, DrawingPrimitive dp1, DrawingPrimitive dp2, double slope, double coefficient)
 		{
-			double area = 0;
 			double triangleBaseLength = Math.Sqrt((p2.X - p1.X) * (p2.X - p1.X) +
 													(p2.Y - p1.Y) * (p2.Y - p1.Y));
 			double xs = (p1.X + p2.X) / 2;
@@ -258,8 +257,7 @@ namespace DrawingItems
 			}
 
 
-			area = triangleBaseLength * triangleHeight;// no /2 here because this area should be occupied twice
-			return area;
+			return triangleBaseLength * triangleHeight;// no /2 here because this area should be occupied twice
 		}
 
 		#endregion
@@ -279,7 +277,7 @@ namespace DrawingItems
 			}
 
 			float rad = (Primitive.Type == drawingPrimitiveTypes.irSpot?0:radius);
-			if(Primitive.LaserSpotIsInside((float)xcenter,(float)ycenter,rad,outerRadius))
+			if(Primitive.LaserSpotIsInside(xcenter,ycenter,rad,outerRadius))
 			{
 				DrawingPrimitive dp  = new DrawingPrimitive();
 
@@ -316,7 +314,7 @@ namespace DrawingItems
 			}
 
 			float rad = (Primitive.Type == drawingPrimitiveTypes.irSpot?0:radius);
-			if(Primitive.LaserSpotIsInside((float)xcenter,(float)ycenter,rad,outerRadius))
+			if(Primitive.LaserSpotIsInside(xcenter,ycenter,rad,outerRadius))
 			{
 				DrawingPrimitive dp  = new DrawingPrimitive();
 
@@ -404,16 +402,14 @@ namespace DrawingItems
         /// <param name="dp2">The second laser spot circle.</param>
 		public double CalculateLaserSpotOverlapArea(DrawingPrimitive dp1, DrawingPrimitive dp2)
 		{
-			double area = 0;
 			double slope = (dp1.CenterPoint.Y - dp2.CenterPoint.Y) / (dp1.CenterPoint.X - dp2.CenterPoint.X);
 			double coefficient = dp1.CenterPoint.Y - (slope * dp1.CenterPoint.X);
 
 			// find the starting point and ending point of the area to be calculated.
-			PointF p1 = new PointF(0, 0);
-			PointF p2 = new PointF(0, 0);
+			PointF p1;
+			PointF p2;
 			FindCircleHorizontalIntersectionPoints(out p1, out p2, dp1, dp2, slope, coefficient);
-			area = FindOverlappedCirclesTriangleArea(p1, p2, dp1, dp2, slope, coefficient);
-			return area;
+			return FindOverlappedCirclesTriangleArea(p1, p2, dp1, dp2, slope, coefficient);
 		}
 
 		/// <summary>
@@ -489,7 +485,7 @@ namespace DrawingItems
 				float y1 = newPoint.Y;
 				float trix = 1;
 
-				AddLaserSpot((float)x1,(float)y1,radius, outerRadius, lineColor, fillColor, irpower, irduration, uvpower, false);
+				AddLaserSpot(x1,y1,radius, outerRadius, lineColor, fillColor, irpower, irduration, uvpower, false);
 				for(int i=0; i< Primitive.NumberPoints; i++)
 				{					
 					newPoint = (PointF)Primitive.Points[i];
@@ -502,7 +498,7 @@ namespace DrawingItems
 						PointF interPoint = new PointF(x1, y1);
 						Primitive.Points.Insert(i++,interPoint);
 					
-						AddLaserSpot((float)x1,(float)y1,radius,outerRadius, lineColor, fillColor, irpower, irduration, uvpower, false);
+						AddLaserSpot(x1,y1,radius,outerRadius, lineColor, fillColor, irpower, irduration, uvpower, false);
 						dist = (newPoint.X - x1) * (newPoint.X - x1) + (newPoint.Y - y1) * (newPoint.Y - y1);
 					}
 				}
@@ -669,14 +665,13 @@ namespace DrawingItems
 				_CaptureArea = 0;
 				return 0;
 			}
-			float area = 0;
-			area = Primitive.CalcCaptureArea();
+			float area = Primitive.CalcCaptureArea();
 			if(area == 0)
 			{
 				for (int i=0; i< LaserSpots.Count; i++)
 				{
 					DrawingPrimitive dp = (DrawingPrimitive)LaserSpots[i];
-					area += dp.Radius * dp.Radius * 3.1415926536f;
+					area += dp.Radius * dp.Radius * (float)Math.PI;
 				}
 			}
 			else

@@ -325,7 +325,7 @@ namespace DrawingItems
                                             (newPoint.X - lastPoint.X)) +
                                             ((newPoint.Y - lastPoint.Y) *
                                             (newPoint.Y - lastPoint.Y)));
-            if (!float.IsNaN((float)newDistance))
+            if (!double.IsNaN(newDistance))
             {
                 if ((float)newDistance < pixelFilterDistance)
                 {
