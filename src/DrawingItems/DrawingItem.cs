@@ -550,7 +550,7 @@ namespace DrawingItems
 
 		public int FindLaserSpotIndexNearPoint(PointF p)
 		{
-			int count = -1;
+			int nearIndex = -1;
 			int found = 0;
 			DrawingPrimitive dp = null;
 			int foundIndex = 0;
@@ -569,13 +569,13 @@ namespace DrawingItems
 						(dp.CenterPoint.Y - p.Y) * (dp.CenterPoint.Y - p.Y) <= 
 						dp.Radius * dp.Radius)
 					{
-						count = foundIndex;
+						nearIndex = foundIndex;
 						break;
 					}
 				}
 				foundIndex++;
 			}
-			return count;
+			return nearIndex;
 		}
 		public void AdjustPointsAndSpots(float offsetx, float offsety)
 		{
